@@ -41,4 +41,23 @@ namespace SPortLib
         [DispId(7), MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         void OnTxEmpty();
     }
+
+    /// <summary>
+    /// The managed face of _ISPortAxEvents: one event for each of its methods. A caller's += and -=
+    /// reach the event provider named here.
+    /// </summary>
+    [ComEventInterface(typeof(_ISPortAxEvents), typeof(_ISPortAxEvents_EventProvider)), ComVisible(false)]
+    public interface _ISPortAxEvents_Event
+    {
+        event _ISPortAxEvents_OnCommErrorEventHandler OnCommError;
+        event _ISPortAxEvents_OnCommEventEventHandler OnCommEvent;
+        event _ISPortAxEvents_OnRxFlagEventHandler OnRxFlag;
+        event _ISPortAxEvents_OnTxEmptyEventHandler OnTxEmpty;
+        event _ISPortAxEvents_OnDCDEventHandler OnDCD;
+        event _ISPortAxEvents_OnBreakEventHandler OnBreak;
+        event _ISPortAxEvents_OnRingEventHandler OnRing;
+        event _ISPortAxEvents_OnDSREventHandler OnDSR;
+        event _ISPortAxEvents_OnCTSEventHandler OnCTS;
+        event _ISPortAxEvents_OnRxCharEventHandler OnRxChar;
+    }
 }

@@ -202,6 +202,17 @@ namespace SPortLib
     }
     
     /// <summary>
+    /// The control's class interface. Callers create and hold the control through it; new SPortAx()
+    /// creates SPortAxClass.
+    /// </summary>
+    [ComImport()]
+    [Guid("2431A5ED-B203-4B48-B541-C6EC7AA34192")]
+    [CoClass(typeof(SPortAxClass))]
+    public interface SPortAx : ISPortAx, _ISPortAxEvents_Event
+    {
+    }
+    
+    /// <summary>
     /// FLicensed means the component may refuse creation when no license is available. The failure
     /// then surfaces when this class is constructed.
     /// </summary>
@@ -251,6 +262,26 @@ namespace SPortLib
         
         [DispId(44)]
         public virtual extern int WriteVariant([In()] [MarshalAs(UnmanagedType.Struct)] object Data);
+        
+        public virtual extern event _ISPortAxEvents_OnCommErrorEventHandler OnCommError;
+        
+        public virtual extern event _ISPortAxEvents_OnCommEventEventHandler OnCommEvent;
+        
+        public virtual extern event _ISPortAxEvents_OnRxFlagEventHandler OnRxFlag;
+        
+        public virtual extern event _ISPortAxEvents_OnTxEmptyEventHandler OnTxEmpty;
+        
+        public virtual extern event _ISPortAxEvents_OnDCDEventHandler OnDCD;
+        
+        public virtual extern event _ISPortAxEvents_OnBreakEventHandler OnBreak;
+        
+        public virtual extern event _ISPortAxEvents_OnRingEventHandler OnRing;
+        
+        public virtual extern event _ISPortAxEvents_OnDSREventHandler OnDSR;
+        
+        public virtual extern event _ISPortAxEvents_OnCTSEventHandler OnCTS;
+        
+        public virtual extern event _ISPortAxEvents_OnRxCharEventHandler OnRxChar;
     }
     
     /// <summary>
