@@ -12,7 +12,7 @@ namespace SPortLib
     /// and does nothing.
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
-    internal sealed class _ISPortAxEvents_SinkHelper
+    internal sealed class _ISPortAxEvents_SinkHelper : _ISPortAxEvents
     {
         
         /// <summary>
@@ -950,6 +950,37 @@ namespace SPortLib
         public _ISPortAxEvents_EventProvider(object connectionPointContainer)
         {
             m_ConnectionPointContainer = ((UCOMIConnectionPointContainer)(connectionPointContainer));
+        }
+
+        /// <summary>
+        /// Called by Dispose, or by the garbage collector when Dispose was not. Every sink still in
+        /// the list is unadvised, and the connection point and the list are dropped together, as
+        /// remove does when the list empties.
+        /// </summary>
+        ~_ISPortAxEvents_EventProvider()
+        {
+            System.Object obj = this;
+            System.Threading.Monitor.Enter(obj);
+            try
+            {
+                if ((m_ConnectionPoint != null))
+                {
+                    int tmp = m_aEventSinkHelpers.Count;
+                    int i = 0;
+                    while ((i < tmp))
+                    {
+                        _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
+                        i = (i + 1);
+                    }
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(obj);
+            }
         }
 
         public void Dispose()
