@@ -356,8 +356,9 @@ namespace SPortLib
             try
             {
                 // tmp is the count before removal. A value of 1 therefore means the list has just
-                // become empty.
-                int tmp = m_aEventSinkHelpers.Count;
+                // become empty. With no list (before the first add, or after the last remove) it is
+                // 0 and nothing is removed.
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -426,7 +427,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -488,7 +489,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -549,7 +550,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -611,7 +612,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -672,7 +673,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -733,7 +734,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -794,7 +795,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -855,7 +856,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {
@@ -917,7 +918,7 @@ namespace SPortLib
             System.Threading.Monitor.Enter(obj);
             try
             {
-                int tmp = m_aEventSinkHelpers.Count;
+                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
                 while ((i < tmp))
                 {

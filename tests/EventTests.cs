@@ -29,6 +29,7 @@ namespace SPortLib.Tests
             _ISPortAxEvents_OnRxCharEventHandler second = count => m_calls.Add("second " + count);
             _ISPortAxEvents_OnRxCharEventHandler neverAdded = count => m_calls.Add("never " + count);
             _ISPortAxEvents_OnTxEmptyEventHandler empty = () => m_calls.Add("empty");
+            port.OnRxChar -= neverAdded;
             port.OnRxChar += first;
             port.OnRxChar += second;
             port.OnTxEmpty += empty;
@@ -45,6 +46,7 @@ namespace SPortLib.Tests
 
             port.OnRxChar -= second;
             port.OnTxEmpty -= empty;
+            port.OnRxChar -= second;
             Assert.Equal("", Send(port, "a"));
             port.OnRxChar += first;
             Assert.Equal("first 1", Send(port, "a"));
