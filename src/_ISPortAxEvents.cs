@@ -8,7 +8,7 @@ namespace SPortLib
     /// Dispatch-only event interface. The COM control raises each event by DispId, so a DispId must
     /// not change; renaming or reordering the methods has no effect on dispatch.
     /// </summary>
-    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("2FD15EA0-BBCD-4998-8679-12D6A16C25B9"), TypeLibType(0x1000)]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("2FD15EA0-BBCD-4998-8679-12D6A16C25B9"), TypeLibType(TypeLibTypeFlags.FDispatchable)]
     public interface _ISPortAxEvents
     {
         /// <summary>
