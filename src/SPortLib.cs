@@ -45,19 +45,19 @@ namespace SPortLib
         /// Every callback checks its own delegate for null. A sink advised for one event still
         /// receives all the other events, and without these checks it would throw on each of them.
         /// </summary>
-        public void OnCommError(int number)
+        public void OnCommError(int lError)
         {
             if ((m_OnCommErrorDelegate != null))
             {
-                m_OnCommErrorDelegate(number);
+                m_OnCommErrorDelegate(lError);
             }
         }
         
-        public void OnCommEvent(int flag)
+        public void OnCommEvent(int lEvent)
         {
             if ((m_OnCommEventDelegate != null))
             {
-                m_OnCommEventDelegate(flag);
+                m_OnCommEventDelegate(lEvent);
             }
         }
         
@@ -77,11 +77,11 @@ namespace SPortLib
             }
         }
         
-        public void OnDCD(bool state)
+        public void OnDCD(bool bDcd)
         {
             if ((m_OnDCDDelegate != null))
             {
-                m_OnDCDDelegate(state);
+                m_OnDCDDelegate(bDcd);
             }
         }
         
@@ -101,27 +101,27 @@ namespace SPortLib
             }
         }
         
-        public void OnDSR(bool state)
+        public void OnDSR(bool bDsr)
         {
             if ((m_OnDSRDelegate != null))
             {
-                m_OnDSRDelegate(state);
+                m_OnDSRDelegate(bDsr);
             }
         }
         
-        public void OnCTS(bool state)
+        public void OnCTS(bool bCts)
         {
             if ((m_OnCTSDelegate != null))
             {
-                m_OnCTSDelegate(state);
+                m_OnCTSDelegate(bCts);
             }
         }
         
-        public void OnRxChar(int ch)
+        public void OnRxChar(int lCount)
         {
             if ((m_OnRxCharDelegate != null))
             {
-                m_OnRxCharDelegate(ch);
+                m_OnRxCharDelegate(lCount);
             }
         }
         
