@@ -297,12 +297,10 @@ namespace SPortLib
         /// </summary>
         private void Init()
         {
-            UCOMIConnectionPoint tmp = null;
             // This identifier selects which outgoing interface FindConnectionPoint returns. It
             // must match the interface the sink helpers implement, or Advise will fail.
-            Guid _local = new Guid(new byte[] {0xA0, 0x5E, 0xD1, 0x2F, 0xCD, 0xBB, 0x98, 0x49, 0x86, 0x79, 0x12, 0xD6, 0xA1, 0x6C, 0x25, 0xB9});
-            m_ConnectionPointContainer.FindConnectionPoint(ref _local, out tmp);
-            m_ConnectionPoint = ((UCOMIConnectionPoint)(tmp));
+            Guid iid = new Guid(new byte[] {0xA0, 0x5E, 0xD1, 0x2F, 0xCD, 0xBB, 0x98, 0x49, 0x86, 0x79, 0x12, 0xD6, 0xA1, 0x6C, 0x25, 0xB9});
+            m_ConnectionPointContainer.FindConnectionPoint(ref iid, out m_ConnectionPoint);
             // A fresh list is created together with the connection point. The two become null
             // together when the last handler is removed.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -320,28 +318,25 @@ namespace SPortLib
         /// </summary>
         public void add_OnCommError(_ISPortAxEvents_OnCommErrorEventHandler handler)
         {
-            System.Object obj = this;
             // All add and remove methods lock on this instance. That keeps the list, the
             // connection point and Init consistent when subscriptions change from several threads.
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
                 // Advise comes before the delegate is stored. An event raised in between reaches a
                 // sink whose delegate is still null and is dropped.
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnCommErrorDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnCommErrorDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -351,28 +346,27 @@ namespace SPortLib
         /// </summary>
         public void remove_OnCommError(_ISPortAxEvents_OnCommErrorEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                // tmp is the count before removal. A value of 1 therefore means the list has just
+                // The count is taken before removal. A value of 1 therefore means the list has just
                 // become empty. With no list (before the first add, or after the last remove) it is
                 // 0 and nothing is removed.
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnCommErrorDelegate != null) 
-                                && tmp2.m_OnCommErrorDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnCommErrorDelegate != null) 
+                                && sinkHelper.m_OnCommErrorDelegate.Equals(handler)))
                     {
                         // The loop exits right after RemoveAt, so the shifted indexes are never
                         // read.
                         m_aEventSinkHelpers.RemoveAt(i);
                         // Unadvise ends the callbacks to this sink. The removed helper is not
                         // touched again.
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             // Dropping the connection point makes the next add call Init again,
                             // which looks it up and creates a new list.
@@ -386,7 +380,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
 
@@ -396,24 +390,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnCommEvent(_ISPortAxEvents_OnCommEventEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnCommEventDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnCommEventDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -423,21 +414,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnCommEvent(_ISPortAxEvents_OnCommEventEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnCommEventDelegate != null) 
-                                && tmp2.m_OnCommEventDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnCommEventDelegate != null) 
+                                && sinkHelper.m_OnCommEventDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -449,7 +439,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
 
@@ -458,24 +448,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnRxFlag(_ISPortAxEvents_OnRxFlagEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnRxFlagDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnRxFlagDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -485,21 +472,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnRxFlag(_ISPortAxEvents_OnRxFlagEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnRxFlagDelegate != null) 
-                                && tmp2.m_OnRxFlagDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnRxFlagDelegate != null) 
+                                && sinkHelper.m_OnRxFlagDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -511,7 +497,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -520,24 +506,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnTxEmpty(_ISPortAxEvents_OnTxEmptyEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnTxEmptyDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnTxEmptyDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -546,21 +529,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnTxEmpty(_ISPortAxEvents_OnTxEmptyEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnTxEmptyDelegate != null) 
-                                && tmp2.m_OnTxEmptyDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnTxEmptyDelegate != null) 
+                                && sinkHelper.m_OnTxEmptyDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -572,7 +554,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -582,24 +564,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnDCD(_ISPortAxEvents_OnDCDEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnDCDDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnDCDDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -608,21 +587,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnDCD(_ISPortAxEvents_OnDCDEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnDCDDelegate != null) 
-                                && tmp2.m_OnDCDDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnDCDDelegate != null) 
+                                && sinkHelper.m_OnDCDDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -634,7 +612,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
 
@@ -643,24 +621,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnBreak(_ISPortAxEvents_OnBreakEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnBreakDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnBreakDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -669,21 +644,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnBreak(_ISPortAxEvents_OnBreakEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnBreakDelegate != null) 
-                                && tmp2.m_OnBreakDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnBreakDelegate != null) 
+                                && sinkHelper.m_OnBreakDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -695,7 +669,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -704,24 +678,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnRing(_ISPortAxEvents_OnRingEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnRingDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnRingDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -730,21 +701,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnRing(_ISPortAxEvents_OnRingEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnRingDelegate != null) 
-                                && tmp2.m_OnRingDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnRingDelegate != null) 
+                                && sinkHelper.m_OnRingDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -756,7 +726,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -765,24 +735,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnDSR(_ISPortAxEvents_OnDSREventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnDSRDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnDSRDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -791,21 +758,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnDSR(_ISPortAxEvents_OnDSREventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnDSRDelegate != null) 
-                                && tmp2.m_OnDSRDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnDSRDelegate != null) 
+                                && sinkHelper.m_OnDSRDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -817,7 +783,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
 
@@ -826,24 +792,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnCTS(_ISPortAxEvents_OnCTSEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnCTSDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnCTSDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -852,21 +815,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnCTS(_ISPortAxEvents_OnCTSEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnCTSDelegate != null) 
-                                && tmp2.m_OnCTSDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnCTSDelegate != null) 
+                                && sinkHelper.m_OnCTSDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -878,7 +840,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
 
@@ -888,24 +850,21 @@ namespace SPortLib
         /// </summary>
         public void add_OnRxChar(_ISPortAxEvents_OnRxCharEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint == null))
                 {
                     Init();
                 }
-                _ISPortAxEvents_SinkHelper tmp = new _ISPortAxEvents_SinkHelper();
-                int tmp2 = 0;
-                m_ConnectionPoint.Advise(tmp, out tmp2);
-                tmp.m_dwCookie = tmp2;
-                tmp.m_OnRxCharDelegate = handler;
-                m_aEventSinkHelpers.Add(tmp);
+                _ISPortAxEvents_SinkHelper sinkHelper = new _ISPortAxEvents_SinkHelper();
+                m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+                sinkHelper.m_OnRxCharDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -914,21 +873,20 @@ namespace SPortLib
         /// </summary>
         public void remove_OnRxChar(_ISPortAxEvents_OnRxCharEventHandler handler)
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
-                int tmp = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
+                int count = ((m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count);
                 int i = 0;
-                while ((i < tmp))
+                while ((i < count))
                 {
-                    _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                    if (((tmp2.m_OnRxCharDelegate != null) 
-                                && tmp2.m_OnRxCharDelegate.Equals(handler)))
+                    _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                    if (((sinkHelper.m_OnRxCharDelegate != null) 
+                                && sinkHelper.m_OnRxCharDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(i);
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
-                        if ((tmp <= 1))
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if ((count <= 1))
                         {
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
@@ -940,7 +898,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
         
@@ -960,18 +918,17 @@ namespace SPortLib
         /// </summary>
         ~_ISPortAxEvents_EventProvider()
         {
-            System.Object obj = this;
-            System.Threading.Monitor.Enter(obj);
+            System.Threading.Monitor.Enter(this);
             try
             {
                 if ((m_ConnectionPoint != null))
                 {
-                    int tmp = m_aEventSinkHelpers.Count;
+                    int count = m_aEventSinkHelpers.Count;
                     int i = 0;
-                    while ((i < tmp))
+                    while ((i < count))
                     {
-                        _ISPortAxEvents_SinkHelper tmp2 = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                        m_ConnectionPoint.Unadvise(tmp2.m_dwCookie);
+                        _ISPortAxEvents_SinkHelper sinkHelper = ((_ISPortAxEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                         i = (i + 1);
                     }
                     m_ConnectionPoint = null;
@@ -980,7 +937,7 @@ namespace SPortLib
             }
             finally
             {
-                System.Threading.Monitor.Exit(obj);
+                System.Threading.Monitor.Exit(this);
             }
         }
 
